@@ -85,8 +85,8 @@ public class gGame : MonoBehaviour {
 	public float m_wheel;
 	public float m_r;
 	public float m_l;
-	private PedalLeft _m_pl;
-	private PedalRight _m_pr;
+	private PLeft _m_pl;
+	private PRight _m_pr;
 	private Transmission _m_t;
 	private WheelControl _m_wh;
 	private PRight _m_r;
@@ -116,6 +116,7 @@ public class gGame : MonoBehaviour {
 		isTutorial = true;
 		LoadPlayerData();
 		LoadLevel(p_currentLevel);
+		Tutorial();
 		
 		p_Score = 0;
 		p_Cash = 0;
@@ -134,8 +135,8 @@ public class gGame : MonoBehaviour {
 			p_ScoreNeed = 2;
 		}
 		
-		_m_pl = GetComponent<PedalLeft>();
-		_m_pr = GetComponent<PedalRight>();
+		_m_pl = GetComponent<PLeft>();
+		_m_pr = GetComponent<PRight>();
 		_m_t = GetComponent<Transmission>();
 		_m_wh = GetComponent<WheelControl>();
 		
@@ -444,12 +445,12 @@ public class gGame : MonoBehaviour {
 		m_moveUp = _m_t.moveUp;
 		
 		// trans
-		if (_m_pr.buttonState == PedalRight.ButtonState.Stay) {
+		if (_m_pr.buttonState == PRight.ButtonState.Stay) {
 			m_rpedal = 1.0f;
 		} else {
 			m_rpedal = 0.0f;
 		}
-		if (_m_pl.buttonState == PedalLeft.ButtonState.Stay) {
+		if (_m_pl.buttonState == PLeft.ButtonState.Stay) {
 			m_lpedal = 1.0f;
 		} else {
 			m_lpedal = 0.0f;
@@ -511,6 +512,9 @@ public class gGame : MonoBehaviour {
 		id -= 1;
 		
 		if (level.Length >= id) {
+			for (int i = 0; i < level.Length; i++) {
+				level[i].SetActive(i == id);
+			}
 		}
 	}
 	

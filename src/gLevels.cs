@@ -23,7 +23,6 @@ public class gLevels : MonoBehaviour {
 		Debug.Log("Ended levels: ");
 		Debug.Log(p_endedLevel);
 		
-		p_endedLevel = 3;
 		UpdateStars(6);
 	}
 	

@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine: the UI components that the scripts write to.
+namespace UnityEngine.UI {
+	public class Text : Behaviour {
+		public string text;
+	}
+
+	public class Image : Behaviour {
+		public Sprite sprite;
+	}
+}
