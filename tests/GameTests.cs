@@ -240,7 +240,7 @@ public class GameTests {
 		Board();
 		Host.Frames(10);
 		game.SetPause(false);
-		while (game.checkpointsChecked < game.checkpointsMax) Place(Target(), 10.0f);
+		for (int i = 0; i < 9 && game.checkpointsChecked < game.checkpointsMax; i++) Place(Target(), 10.0f);
 		float before = Timer();
 		// Where the car meets the last point's trigger, one frame after it is placed.
 		var from = Target().position + new Vector3(0, 0, -3 + 0.2f);
@@ -257,7 +257,7 @@ public class GameTests {
 		Board();
 		Host.Frames(10);
 		game.SetPause(false);
-		while (Target() != game.prison.transform) Place(Target(), 10.0f);
+		for (int i = 0; i < 9 && Target() != game.prison.transform; i++) Place(Target(), 10.0f);
 		Place(game.prison.transform);
 		Host.Frames(10);
 		Assert.True(game.screenWin.activeSelf);
