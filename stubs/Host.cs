@@ -76,10 +76,11 @@ namespace UnityEngine {
 				body.transform.position += body.velocity * Time.deltaTime;
 			}
 			var colliders = live.SelectMany(g => g.components.OfType<Collider>()).ToList();
+			var bodied = colliders.Where(c => c.GetComponentInParent<Rigidbody>() != null).ToHashSet();
 			for (int i = 0; i < colliders.Count; i++) {
 				for (int j = i + 1; j < colliders.Count; j++) {
 					Collider a = colliders[i], b = colliders[j];
-					bool body = a.GetComponentInParent<Rigidbody>() != null || b.GetComponentInParent<Rigidbody>() != null;
+					bool body = bodied.Contains(a) || bodied.Contains(b);
 					bool near = body && (a.transform.position - b.transform.position).magnitude <= a.radius + b.radius;
 					if (near == touching.Contains((a, b))) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
