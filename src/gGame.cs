@@ -332,6 +332,7 @@ public class gGame : MonoBehaviour {
 		Win();
 		
 		curPP = 0;
+		checkpointsChecked = 0;
 		Instantiate(this.peoplesStay, pppoint.position, pppoint.rotation);
 		
 		foreach (var stoe in sto) {

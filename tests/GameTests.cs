@@ -268,6 +268,7 @@ public class GameTests {
 		Assert.True(game.tutorialPanel_3.activeSelf);
 		Assert.Contains(Target().gameObject, game.sto);
 		Assert.True(Target().GetComponent<Sto>().doContinueMissions);
+		Assert.Equal(0, game.checkpointsChecked);
 	}
 
 	[Fact]
