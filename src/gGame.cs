@@ -358,10 +358,10 @@ public class gGame : MonoBehaviour {
 	}
 
 	void Tutorial() {
-		((Text)screenTut.transform.FindChild("Panel/Title").GetComponent<Text>()).text = "LEVEL " + p_currentLevel;
-		((Text)screenTut.transform.FindChild("Panel/TitleSh").GetComponent<Text>()).text = "LEVEL " + p_currentLevel;
-		((Text)screenTut.transform.FindChild("Panel/Txt").GetComponent<Text>()).text = tutStr[p_currentLevel-1];
-		((Text)screenTut.transform.FindChild("Panel/TxtSh").GetComponent<Text>()).text = tutStr[p_currentLevel-1];
+		screenTut.transform.FindChild("Panel/Title").GetComponent<Text>().text = "LEVEL " + p_currentLevel;
+		screenTut.transform.FindChild("Panel/TitleSh").GetComponent<Text>().text = "LEVEL " + p_currentLevel;
+		screenTut.transform.FindChild("Panel/Txt").GetComponent<Text>().text = tutStr[p_currentLevel-1];
+		screenTut.transform.FindChild("Panel/TxtSh").GetComponent<Text>().text = tutStr[p_currentLevel-1];
 	}
 	void Update() {
 		

@@ -33,12 +33,12 @@ public class gLevels : MonoBehaviour {
 	void UpdateStars(int n) {
 		for (int i = 0; i < n; i++) {
 			if (i > p_endedLevel || (i+1) > p_maxLevel) {
-				((Image)btn[i].transform.FindChild("Image").GetComponent<Image>()).sprite = star[4];
+				btn[i].transform.FindChild("Image").GetComponent<Image>().sprite = star[4];
 				btn[i].transform.FindChild("Text").gameObject.SetActive(false);
-				((Image)btn[i].GetComponent<Image>()).sprite = blocked;
+				btn[i].GetComponent<Image>().sprite = blocked;
 			} else {
 				if (i == p_endedLevel) {
-					((Image)btn[i].transform.FindChild("Image").GetComponent<Image>()).sprite = star[0];
+					btn[i].transform.FindChild("Image").GetComponent<Image>().sprite = star[0];
 				} else {
 					int numstars = 0;
 					string key = "lvl" + (i + 1);
@@ -47,7 +47,7 @@ public class gLevels : MonoBehaviour {
 					}
 					// Saved values outside 0–3 leave the sprite unchanged.
 					if (numstars >= 0 && numstars < 4) {
-						((Image)btn[i].transform.FindChild("Image").GetComponent<Image>()).sprite = star[numstars];
+						btn[i].transform.FindChild("Image").GetComponent<Image>().sprite = star[numstars];
 					}
 				}
 			}
