@@ -19,8 +19,7 @@ public class Car : MonoBehaviour {
 		// without next_wps leaves the car at its last destination.
 		if (GetComponent<NavMeshAgent>().remainingDistance < 5 && current_wp.GetComponent<WP>().next_wps.Length > 0) {
 			int selector = Random.Range(0,current_wp.GetComponent<WP>().next_wps.Length);
-			var b = current_wp.GetComponent<WP>().next_wps[selector];
-			current_wp = b;
+			current_wp = current_wp.GetComponent<WP>().next_wps[selector];
 			GetComponent<NavMeshAgent>().SetDestination(current_wp.position);
 		}
 

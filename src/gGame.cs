@@ -208,16 +208,14 @@ public class gGame : MonoBehaviour {
 		court.GetComponent<Sto>().doContinueMissions = true;
 		
 		this.pppoint = court.transform;
-		Vector3 pointpos = pppoint.position;
-		Instantiate(this.peoples, pointpos, pppoint.rotation);
+		Instantiate(this.peoples, pppoint.position, pppoint.rotation);
 		
 		if (isTutorial && tutorialStep == 1) {
 			tutorialPanel_1.SetActive(true);
 			p_Time = (int)myTimer;
-			string time = string.Empty;
 			// Hundredths, not padded: 12.34 s shows as 12:34, 12.05 s as 12:5.
 			int tenth = (int)((myTimer % 1) * 100);
-			time = p_Time.ToString() + ":" + tenth.ToString();
+			string time = p_Time.ToString() + ":" + tenth.ToString();
 			step_text_1.text = "Hurry up! You have " + time + " to get to the court. It is marked red on the map, the yellow arrow shows you the directon.";
 			// Advancing the step means this panel appears only once per run.
 			tutorialStep++;
@@ -239,17 +237,15 @@ public class gGame : MonoBehaviour {
 		sto[rnd].GetComponent<Sto>().SetAct(true);
 		sto[rnd].GetComponent<Sto>().doContinueMissions = true;
 		
-		Vector3 pointpos = sto[rnd].transform.position;
-		Instantiate(this.peoples, pointpos, sto[rnd].transform.rotation);
+		Instantiate(this.peoples, sto[rnd].transform.position, sto[rnd].transform.rotation);
 		
 		pppoint = sto[rnd].transform;
 		
 		if (isTutorial && tutorialStep == 1) {
 			tutorialPanel_1.SetActive(true);
 			p_Time = (int)myTimer;
-			string time = string.Empty;
 			int tenth = (int)((myTimer % 1) * 100);
-			time = p_Time.ToString() + ":" + tenth.ToString();
+			string time = p_Time.ToString() + ":" + tenth.ToString();
 			step_text_1.text = "Pick up your first passengers. You have " + time + " to get this mission done. The pickup point is marked red on the map, the yellow arrow shows you the directon.";
 			tutorialStep++;
 			SetPause(true);
@@ -295,9 +291,8 @@ public class gGame : MonoBehaviour {
 		if (isTutorial && tutorialStep == 2) {
 			tutorialPanel_2.SetActive(true);
 			p_Time = (int)myTimer;
-			string time = string.Empty;
 			int tenth = (int)((myTimer % 1) * 100);
-			time = p_Time.ToString() + ":" + tenth.ToString();
+			string time = p_Time.ToString() + ":" + tenth.ToString();
 			step_text_2.text = "You need to get the prisoners to the Prison. Don't forget to foul the trail! You have " + time + " to complete this mission. Go!";
 			tutorialStep++;
 			SetPause(true);
@@ -342,9 +337,8 @@ public class gGame : MonoBehaviour {
 		if (isTutorial && tutorialStep == 3) {
 			tutorialPanel_3.SetActive(true);
 			p_Time = (int)myTimer;
-			string time = string.Empty;
 			int tenth = (int)((myTimer % 1) * 100);
-			time = p_Time.ToString() + ":" + tenth.ToString();
+			string time = p_Time.ToString() + ":" + tenth.ToString();
 			step_text_3.text = "Good job! You've got $10. Move to the next pickup point.";
 			tutorialStep++;
 			SetPause(true);
@@ -374,8 +368,6 @@ public class gGame : MonoBehaviour {
 		
 		TimerUpd();
 		PlayerController();
-
-		return;
 	}
 
 	void TimerUpd() {
@@ -394,9 +386,8 @@ public class gGame : MonoBehaviour {
 		if ((tt % 5) == 0) {
 			MapUpdate();
 			p_Time = (int)myTimer;
-			string time = string.Empty;
 			int tenth = (int)((myTimer % 1) * 100);
-			time = p_Time.ToString() + ":" + tenth.ToString();
+			string time = p_Time.ToString() + ":" + tenth.ToString();
 			textTime.GetComponent<Text>().text = "Time: " + time;
 		}
 	}

@@ -59,8 +59,7 @@ public class gLevels : MonoBehaviour {
 	/// so the game scene loads it.
 	/// </summary>
 	public void LoadGame(int id) {
-		var lvl = (p_endedLevel + 1);
-		if (id <= lvl) {
+		if (id <= p_endedLevel + 1) {
 			if (id <= p_maxLevel) {
 				p_currentLevel = id;
 				SavePlayerData();
