@@ -14,14 +14,14 @@ public class PLeft : Control {
 	
 	protected override void Start (){
 		base.Start();
-		float o, p;
+		float x, y;
 		float w = (Screen.height * ButtonSize);
 		float h = (Screen.height * ButtonSize);
 		// Sits left of the right button. With height 1000 and ButtonSize 0.1, w is 100, so x is
 		// width minus 350 and a 50 px gap remains.
-		o = Screen.width - (w * 2.5f) - (Screen.height*0.1f);//manual x adjustment
-		p = Screen.height - h - (Screen.height * BottomPadding);
-		ControlRect = new Rect(o, p, (w), (h));
+		x = Screen.width - (w * 2.5f) - (Screen.height*0.1f);//manual x adjustment
+		y = Screen.height - h - (Screen.height * BottomPadding);
+		ControlRect = new Rect(x, y, w, h);
 	}
 	
 	protected override void Update (){

@@ -14,14 +14,14 @@ public class PRight : Control {
 	
 	protected override void Start (){
 		base.Start();
-		float o, p;
+		float x, y;
 		float w = (Screen.height * ButtonSize);
 		float h = (Screen.height * ButtonSize);
 		// The right edge is 0.1 of the screen height in from the screen edge. Width and height
 		// both come from the height, so the button stays square.
-		o = Screen.width - w - (Screen.height*0.1f);
-		p = Screen.height - h - (Screen.height * BottomPadding);
-		ControlRect = new Rect(o, p, (w), (h));
+		x = Screen.width - w - (Screen.height*0.1f);
+		y = Screen.height - h - (Screen.height * BottomPadding);
+		ControlRect = new Rect(x, y, w, h);
 	}
 	
 	protected override void Update (){

@@ -5,7 +5,7 @@ public class Sto : MonoBehaviour {
 	
 	public bool doContinueMissions = false;
 	public bool doReward = false;
-	private int ii = 0;
+	private int frame = 0;
 	
 	private gGame _gg;
 	private CheckpointCollision chck;
@@ -36,9 +36,9 @@ public class Sto : MonoBehaviour {
 	{
 		// Срабатывает после подъезда
 	
-		ii++;
+		frame++;
 		// Checks run on every 10th frame only.
-		if (ii % 10 == 0) 
+		if (frame % 10 == 0) 
 		{
 			// Fires when the player is slower than 3.5, within 6 units, and curPP equals maxPP.
 			if(_car.GetComponent<Rigidbody>().velocity.magnitude <= 3.5f)

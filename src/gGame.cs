@@ -62,7 +62,7 @@ public class gGame : MonoBehaviour {
 	public GameObject player;
 	public bool moveTrans = true;
 	
-	private int tt;
+	private int frame;
 	public bool m_moveUp = true;
 	public float moveUp;
 	public float moveDown;
@@ -91,7 +91,7 @@ public class gGame : MonoBehaviour {
 	private WheelControl _m_wh;
 	private PRight _m_r;
 	private PLeft _m_l;
-	private GameObject car1;
+	private GameObject playerCar;
 	
 	
 	public GameObject[] _bot;
@@ -102,12 +102,12 @@ public class gGame : MonoBehaviour {
 	public int curPP = 0;
 	private bool lvlEnder = false;
 
-	private Transform pppoint;
+	private Transform targetPoint;
 	
 	public bool doorisopened = false;
 
 	/// <summary>
-	/// Order matters: the saved level is loaded before p_ScoreNeed is chosen, and sto and car1 must
+	/// Order matters: the saved level is loaded before p_ScoreNeed is chosen, and sto and playerCar must
 	/// be set before a mission is generated, since mission time is measured from the car.
 	/// </summary>
 	void Start() {
@@ -141,7 +141,7 @@ public class gGame : MonoBehaviour {
 		_m_wh = GetComponent<WheelControl>();
 		
 		Debug.Log("p_currentLevel@"+p_currentLevel);
-		car1 = GameObject.Find(playerObjectName);
+		playerCar = GameObject.Find(playerObjectName);
 
 		// Children carrying Sto replace the inspector list only when at least one is found.
 		if (stoParent != null) {
@@ -200,22 +200,22 @@ public class gGame : MonoBehaviour {
 		}
 		
 		// e.g. 250 units away adds 130 + 10 = 140 s to the timer.
-		var street_distance = 130 + (int)((car1.transform.position - court.transform.position).magnitude / 25.0f);
-		myTimer += street_distance;
+		var missionTime = 130 + (int)((playerCar.transform.position - court.transform.position).magnitude / 25.0f);
+		myTimer += missionTime;
 		GameObject.Find("arrow").GetComponent<Arrow>().tar = court.transform;
 		
 		court.GetComponent<Sto>().SetAct(true);
 		court.GetComponent<Sto>().doContinueMissions = true;
 		
-		this.pppoint = court.transform;
-		Instantiate(this.peoples, pppoint.position, pppoint.rotation);
+		this.targetPoint = court.transform;
+		Instantiate(this.peoples, targetPoint.position, targetPoint.rotation);
 		
 		if (isTutorial && tutorialStep == 1) {
 			tutorialPanel_1.SetActive(true);
 			p_Time = (int)myTimer;
 			// Hundredths, not padded: 12.34 s shows as 12:34, 12.05 s as 12:5.
-			int tenth = (int)((myTimer % 1) * 100);
-			string time = p_Time.ToString() + ":" + tenth.ToString();
+			int hundredths = (int)((myTimer % 1) * 100);
+			string time = p_Time.ToString() + ":" + hundredths.ToString();
 			step_text_1.text = "Hurry up! You have " + time + " to get to the court. It is marked red on the map, the yellow arrow shows you the directon.";
 			// Advancing the step means this panel appears only once per run.
 			tutorialStep++;
@@ -230,8 +230,8 @@ public class gGame : MonoBehaviour {
 		var num = sto.Length;
 		var rnd = Random.Range(0, num);
 		
-		var street_distance = 130 + (int)((car1.transform.position - sto[rnd].transform.position).magnitude / 25.0f);
-		myTimer += street_distance;
+		var missionTime = 130 + (int)((playerCar.transform.position - sto[rnd].transform.position).magnitude / 25.0f);
+		myTimer += missionTime;
 		GameObject.Find("arrow").GetComponent<Arrow>().tar = sto[rnd].transform;
 		
 		sto[rnd].GetComponent<Sto>().SetAct(true);
@@ -239,13 +239,13 @@ public class gGame : MonoBehaviour {
 		
 		Instantiate(this.peoples, sto[rnd].transform.position, sto[rnd].transform.rotation);
 		
-		pppoint = sto[rnd].transform;
+		targetPoint = sto[rnd].transform;
 		
 		if (isTutorial && tutorialStep == 1) {
 			tutorialPanel_1.SetActive(true);
 			p_Time = (int)myTimer;
-			int tenth = (int)((myTimer % 1) * 100);
-			string time = p_Time.ToString() + ":" + tenth.ToString();
+			int hundredths = (int)((myTimer % 1) * 100);
+			string time = p_Time.ToString() + ":" + hundredths.ToString();
 			step_text_1.text = "Pick up your first passengers. You have " + time + " to get this mission done. The pickup point is marked red on the map, the yellow arrow shows you the directon.";
 			tutorialStep++;
 			SetPause(true);
@@ -273,9 +273,9 @@ public class gGame : MonoBehaviour {
 		
 		// Less base time than the first mission but more per distance: 400 units adds 100 + 20 =
 		// 120 s to what is left.
-		var street_distance = 100 + (int)((car1.transform.position - sto[rnd].transform.position).magnitude / 20.0f);
+		var missionTime = 100 + (int)((playerCar.transform.position - sto[rnd].transform.position).magnitude / 20.0f);
 		
-		myTimer += street_distance;
+		myTimer += missionTime;
 		
 		currentTar.GetComponent<Sto>().SetAct(false);
 		// Stops the doors button animation left playing from the previous point.
@@ -286,13 +286,13 @@ public class gGame : MonoBehaviour {
 		sto[rnd].GetComponent<Sto>().doContinueMissions = true;
 		GameObject.Find("arrow").GetComponent<Arrow>().tar = sto[rnd].transform;
 
-		pppoint = sto[rnd].transform;
+		targetPoint = sto[rnd].transform;
 		
 		if (isTutorial && tutorialStep == 2) {
 			tutorialPanel_2.SetActive(true);
 			p_Time = (int)myTimer;
-			int tenth = (int)((myTimer % 1) * 100);
-			string time = p_Time.ToString() + ":" + tenth.ToString();
+			int hundredths = (int)((myTimer % 1) * 100);
+			string time = p_Time.ToString() + ":" + hundredths.ToString();
 			step_text_2.text = "You need to get the prisoners to the Prison. Don't forget to foul the trail! You have " + time + " to complete this mission. Go!";
 			tutorialStep++;
 			SetPause(true);
@@ -304,8 +304,8 @@ public class gGame : MonoBehaviour {
 	/// </summary>
 	public void ChoosePrisonMission() {
 		
-		var street_distance = timeBonus + (int)((car1.transform.position - prison.transform.position).magnitude / 20.0f);
-		myTimer += street_distance;
+		var missionTime = timeBonus + (int)((playerCar.transform.position - prison.transform.position).magnitude / 20.0f);
+		myTimer += missionTime;
 		
 		var genArrow = GameObject.Find("arrow").GetComponent<Arrow>();
 		var currentTar = genArrow.tar.gameObject;
@@ -315,8 +315,8 @@ public class gGame : MonoBehaviour {
 		// Only the prison gets doReward; pickup points get doContinueMissions.
 		prison.GetComponent<Sto>().doReward = true;
 		
-		this.pppoint = prison.transform;
-		genArrow.tar = pppoint;
+		this.targetPoint = prison.transform;
+		genArrow.tar = targetPoint;
 	}
 
 	/// <summary>
@@ -328,7 +328,7 @@ public class gGame : MonoBehaviour {
 		
 		curPP = 0;
 		checkpointsChecked = 0;
-		Instantiate(this.peoplesStay, pppoint.position, pppoint.rotation);
+		Instantiate(this.peoplesStay, targetPoint.position, targetPoint.rotation);
 		
 		foreach (var stoe in sto) {
 			stoe.GetComponent<Sto>().SetAct(false);
@@ -337,8 +337,8 @@ public class gGame : MonoBehaviour {
 		if (isTutorial && tutorialStep == 3) {
 			tutorialPanel_3.SetActive(true);
 			p_Time = (int)myTimer;
-			int tenth = (int)((myTimer % 1) * 100);
-			string time = p_Time.ToString() + ":" + tenth.ToString();
+			int hundredths = (int)((myTimer % 1) * 100);
+			string time = p_Time.ToString() + ":" + hundredths.ToString();
 			step_text_3.text = "Good job! You've got $10. Move to the next pickup point.";
 			tutorialStep++;
 			SetPause(true);
@@ -364,7 +364,7 @@ public class gGame : MonoBehaviour {
 			return;
 		}
 		
-		tt++;
+		frame++;
 		
 		TimerUpd();
 		PlayerController();
@@ -383,11 +383,11 @@ public class gGame : MonoBehaviour {
 		}
 
 		// Map and clock refresh every 5th frame, so p_Time can lag myTimer by up to 4 frames.
-		if ((tt % 5) == 0) {
+		if ((frame % 5) == 0) {
 			MapUpdate();
 			p_Time = (int)myTimer;
-			int tenth = (int)((myTimer % 1) * 100);
-			string time = p_Time.ToString() + ":" + tenth.ToString();
+			int hundredths = (int)((myTimer % 1) * 100);
+			string time = p_Time.ToString() + ":" + hundredths.ToString();
 			textTime.GetComponent<Text>().text = "Time: " + time;
 		}
 	}
@@ -395,15 +395,15 @@ public class gGame : MonoBehaviour {
 
 
 	void CheckGameRules(int id) {
-		if ((tt % 30) == 0) {
+		if ((frame % 30) == 0) {
 
 		}
 	}
 
 	void MapUpdate() {
 		// Linear world-to-minimap mapping on x and z; x = 200 gives 200 × 0.095 − 14 = 5.
-		car.anchoredPosition = new Vector2((car1.transform.position.x * mapXMult) + mapXAdd, (car1.transform.position.z * mapZMult) + mapZAdd);
-		cartar.anchoredPosition = new Vector2((pppoint.position.x * mapXMult) + mapXAdd, (pppoint.position.z * mapZMult) + mapZAdd);
+		car.anchoredPosition = new Vector2((playerCar.transform.position.x * mapXMult) + mapXAdd, (playerCar.transform.position.z * mapZMult) + mapZAdd);
+		cartar.anchoredPosition = new Vector2((targetPoint.position.x * mapXMult) + mapXAdd, (targetPoint.position.z * mapZMult) + mapZAdd);
 	}
 
 	public int GetLevel() {
@@ -469,12 +469,12 @@ public class gGame : MonoBehaviour {
 			var cams = GameObject.FindGameObjectsWithTag("MainCamera");
 			// Picks the MainCamera-tagged object nearest this one; with none found, destPos stays
 			// at the origin.
-			float dest = 99999.0f;
+			float minDist = 99999.0f;
 			var destPos = Vector3.zero;
 			foreach (var cam in cams) {
 				var delta = transform.position - cam.transform.position;
-				if (delta.magnitude < dest) {
-					dest = delta.magnitude;
+				if (delta.magnitude < minDist) {
+					minDist = delta.magnitude;
 					destPos = cam.transform.position;
 				}
 			}

@@ -5,7 +5,7 @@ public class peoples : MonoBehaviour {
 
 	public Animator _a;
 	public int _t;
-	private Transform p;
+	private Transform ppoint;
 	private GameObject car;
 	private Rigidbody carRigidbody;
 	public GameObject doll;
@@ -26,7 +26,7 @@ public class peoples : MonoBehaviour {
 		
 		_t = Random.Range(0, 10);
 
-		p = GameObject.Find("ppoint").transform;
+		ppoint = GameObject.Find("ppoint").transform;
 
 		car = GameObject.Find(gGame.playerObjectName);
 		carRigidbody = car.GetComponent<Rigidbody>();
@@ -36,14 +36,14 @@ public class peoples : MonoBehaviour {
 
 	void Update () {
 
-		var dist = (p.position - transform.position).magnitude;
+		var dist = (ppoint.position - transform.position).magnitude;
 
 		// Passengers walk only while the door is open and boarding is allowed.
 		if (ggame.doorisopened && ggame.peopleMayGo) {
 
 			_a.SetFloat("speed", 0.2f);
 
-			transform.LookAt(p.position);
+			transform.LookAt(ppoint.position);
 
 			var eulerRotation = transform.rotation.eulerAngles;
 
@@ -80,8 +80,8 @@ public class peoples : MonoBehaviour {
 			if (coll.rigidbody.velocity.magnitude > 5.0f) {
 
 				if (doll != null) {
-					GameObject dolll = (GameObject)Instantiate(doll, transform.position, transform.rotation);
-					ggame.DeathCam(dolll.transform);
+					GameObject newdoll = (GameObject)Instantiate(doll, transform.position, transform.rotation);
+					ggame.DeathCam(newdoll.transform);
 					Destroy(gameObject);
 				}
 			}
